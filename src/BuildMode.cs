@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using UniRx;
 using DG.Tweening;
 using UniRx.Triggers;
-using VLib;
 
 using Random = UnityEngine.Random;
 

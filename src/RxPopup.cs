@@ -24,6 +24,14 @@ public class RxPopup : MonoBehaviour {
     }
   }
 
+  /// <summary>
+  /// Shows a rewarded ad; its result goes to getResult, whose subscribers close the popup.
+  /// </summary>
+  public void OnYesPopupButton() {
+    Game.instance.ui.clickSnd.Play();
+    Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = getResult.OnNext });
+  }
+
   public void OnClosePopupButton() {
     this.gameObject.SetActive(false);
     Game.instance.ui.clickSnd.Play();

@@ -14,6 +14,7 @@ public class VAdsPopup : MonoBehaviour
     //0 - ads
     //1 - not enough + ads
     //2 - покупка
+    public enum typeAds { CARSHOP_PART = 3, CARSHOP_SLOWMO = 4 }
 
     public static Subject<bool> eventOk = new Subject<bool>();
     ISubject<ShowResult> getResult = new Subject<ShowResult>();
@@ -45,6 +46,11 @@ public class VAdsPopup : MonoBehaviour
         {
             print("не могу найти popup с рекламой");
         }
+    }
+
+    public static void Init(typeAds type)
+    {
+        Init((int)type);
     }
 
     public void init(int num, int reward, int cost, int coin)
@@ -106,6 +112,27 @@ public class VAdsPopup : MonoBehaviour
     {
         Game.instance.ui.clickSnd.Play();
         gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// A purchase (2) is confirmed at once; the other popups show a rewarded ad and confirm only
+    /// when it was watched to the end.
+    /// </summary>
+    public void btnYes()
+    {
+        Game.instance.ui.clickSnd.Play();
+
+        if (typePopup == 2)
+        {
+            eventOk.OnNext(true);
+            return;
+        }
+
+        getResult.Take(1)
+            .Where(r => r == ShowResult.Finished)
+            .Subscribe(_ => eventOk.OnNext(true))
+            .AddTo(disPopup);
+        Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = getResult.OnNext });
     }
 
     void show_ads_test()

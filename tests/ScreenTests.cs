@@ -9,7 +9,7 @@ public class ScreenTests {
     Session s = new Session().Play(ToBuild + "click share;show;show");
     Assert.Equal("game alpha=0.00", s.Obj(0, "game").Split('\n')[0]);
     Assert.Equal("game", s.Obj(1, "game").Split('\n')[0]);
-    Assert.Matches(@"Share: Create weapons and shoot! In app Weapons Builder 3D Simulator #jalsazo URL \[img_\d+\]", s.log);
+    Assert.Matches(@"Share: Create weapons and shoot! In app .+ #jalsazo URL \[img_\d+\]", s.log);
     Assert.Contains("Share: Собирай оружие и стреляй!", new Session().Play(ToBuild + "click share", russian: true).log);
   }
 

@@ -3,12 +3,13 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
 /// Plays Unity's part: builds and loads the scene, then runs a frame after each command read from
-/// standard input (click, drag, key, wait, pause, quit, show).
+/// standard input (click, drag, key, ad, wait, pause, quit, show).
 /// </summary>
 public static class Program {
   public static void Main() {
@@ -49,6 +50,9 @@ public static class Program {
       break;
     case "key":
       Input.SendKey(Enum.Parse<KeyCode>(w[1]));
+      break;
+    case "ad":
+      Advertisement.result = Enum.Parse<ShowResult>(w[1]);
       break;
     case "wait":
       for (int i = 1; i < Math.Round(F(1) * 60); i++) Engine.Frame();

@@ -208,7 +208,7 @@ public static class Scene {
     (flip.nameObject, flip.isAutoChangeState, flip.sprites) = ("flip", true, Sprites("flip_0", "flip_1").ToList());
     flip.soundNames.AddRange(new[] { "", "" });
     VButton slow = Img("slow", build.leftBtnPadObj.transform).gameObject.AddComponent<VButton>();
-    slow.nameObject = "slow";
+    (slow.nameObject, slow.sprites) = ("slow", Sprites("slow_0", "slow_1").ToList());
     slow.soundNames.AddRange(new[] { "menu_slowmo_01", "menu_slowmo_01", "-" });
     Img("lock", slow.transform);
 

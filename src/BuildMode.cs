@@ -220,8 +220,8 @@ public class BuildMode : MonoBehaviour
             game.rxPopupMoney.okBtn2.gameObject.SetActive(false);
 
             game.rxPopupMoney.getResult
+            .Where(r => r == ShowResult.Finished)
             .Take(1)
-            .Select(r => r == ShowResult.Finished)
             .Subscribe(__ => {
                 game.rxPopupMoney.gameObject.SetActive(false);
                 Game.instance.COIN.Value += Game.instance.ui.rewardAds;
@@ -242,8 +242,8 @@ public class BuildMode : MonoBehaviour
         if (t == 2)
         {
             game.rxPopupMoney.getResult
+                .Where(r => r == ShowResult.Finished)
                 .Take(1)
-                .Select(r => r == ShowResult.Finished)
                 .Subscribe(__ =>
                 {
                     game.rxPopupMoney.gameObject.SetActive(false);
@@ -447,7 +447,7 @@ public class BuildMode : MonoBehaviour
 
                 game.ui.clickPartSnd.Play();
             })
-            .AddTo(this);
+            .AddTo(its);
 
             // Every stock item gets the name "mod_stock", which selectedItemSprite never
             // highlights.
@@ -553,7 +553,7 @@ public class BuildMode : MonoBehaviour
                     }).AddTo(VAdsPopup.disPopup);
                 }
             })
-            .AddTo(this);
+            .AddTo(its);
 
             its.selectedImage.enabled = false;
 

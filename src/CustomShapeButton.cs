@@ -14,6 +14,7 @@ public class CustomShapeButton:MonoBehaviour, ICanvasRaycastFilter {
   public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) {
     // The sprite is read on every call so a swapped sprite is followed.
     _sprite = _image.sprite;
+    if (_sprite == null) return true;
 
     var rt = (RectTransform)transform;
     Vector2 localPos;

@@ -18,6 +18,7 @@ public class LogoAnimationItem:MonoBehaviour {
     ResetEndPosRotScale();
 
     Observable.Timer(TimeSpan.FromSeconds(timeDelay)).
+    TakeUntilDisable(gameObject).
     Subscribe(_ =>
     {
       // The shared "logo" id lets OnDisable finish all of these tweens at once.

@@ -125,10 +125,9 @@ public class UI : MonoBehaviour
         }
         else if (game.openItemList[num] < 0)
         {
-            // Take(1) keeps only the next popup result. The Select maps it to a bool but does not
-            // filter it, so any result unlocks the item.
-            game.rxPopup.getResult.Take(1)
-           .Select(r => r == ShowResult.Finished)
+            // Only a watched ad unlocks the item; Take(1) then keeps that one result.
+            game.rxPopup.getResult.Where(r => r == ShowResult.Finished)
+           .Take(1)
            .Subscribe(_ =>
            {
                game.rxPopup.gameObject.SetActive(false);

@@ -46,6 +46,7 @@ public class VButton : MonoBehaviour
                 if (sprites.Count > x)
                 {
                     image.sprite = sprites[x];
+                    image.color = startColor;
                 }
                 else
                 {

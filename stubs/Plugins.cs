@@ -15,9 +15,12 @@ namespace UnityEngine.Advertisements {
   }
 
   public static class Advertisement {
+    /// <summary>What each ad reports: watched unless the player skips it (the example's "ad" command).</summary>
+    public static ShowResult result = ShowResult.Finished;
+
     public static void Show(string placementId, ShowOptions showOptions) {
-      Debug.Log("Ad shown: " + placementId);
-      showOptions?.resultCallback?.Invoke(ShowResult.Finished);
+      Debug.Log("Ad shown: " + placementId + " (" + result + ")");
+      showOptions?.resultCallback?.Invoke(result);
     }
   }
 }

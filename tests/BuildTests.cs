@@ -42,12 +42,17 @@ public class BuildTests {
     Assert.Contains("lockAds [hidden]", rich.Obj(2, "Item_2"));
     Assert.Equal("900", rich.Prefs["coin"]);
 
-    Session poor = new Session().Play(Parts + "click Item_6;show;click moneyYes;show");
+    Session poor = new Session().Play(Parts + "click Item_6;ad Skipped;click moneyYes;show;ad Finished;click moneyYes;show");
+    Assert.Equal("buildCoins \"0\"", poor.Obj(0, "buildCoins"));
     Assert.Contains("\"To buy an item, there is not enough 250.\\nView ads and get 150 coins?\"", poor.Obj(0, "message2"));
     Assert.Null(poor.Obj(0, "moneyBuy"));
     Assert.Equal("buildCoins \"150\"", poor.Obj(1, "buildCoins"));
     Assert.Null(poor.Obj(1, "rxPopupMoney"));
     Assert.Contains("price \"250\"", poor.Obj(1, "Item_6"));
+
+    Session skipped = new Session().Play(ToBuild + "click addCoins;ad Skipped;click moneyYes;show");
+    Assert.Equal("buildCoins \"0\"", skipped.Obj(0, "buildCoins"));
+    Assert.NotNull(skipped.Obj(0, "rxPopupMoney"));
   }
 
   [Fact]
@@ -89,7 +94,7 @@ public class BuildTests {
     Assert.Equal("click pitch=0.3", s.Obj(2, "click"));
     Assert.Equal("tap", s.Obj(2, "tap"));
     Assert.Equal("menu_slowmo_01", s.Obj(2, "menu_slowmo_01"));
-    Assert.Equal("slow color=(2.0, 2.0, 2.0, 1.0)", s.Obj(2, "slow"));
+    Assert.Equal("slow sprite=slow_1", s.Obj(2, "slow"));
     Assert.StartsWith("1\n", s.shows[3]);
     Assert.Equal("click", s.Obj(3, "click"));
     Assert.Equal("1", s.Prefs["slow_open"]);

@@ -20,9 +20,10 @@ public class WeaponTests {
   }
 
   [Fact]
-  public void AnAdUnlocksAnAdLockedWeaponForGood() {
-    Session s = new Session().Play(ToChoose + "click choose1;show;click popupYes;show");
+  public void AWatchedAdUnlocksAnAdLockedWeaponForGoodAndASkippedOneDoesNot() {
+    Session s = new Session().Play(ToChoose + "click choose1;ad Skipped;click popupYes;show;ad Finished;click popupYes;show");
     Assert.Contains("rxPopup", s.shows[0]);
+    Assert.Contains("adLock", s.Obj(0, "choose1"));
     Assert.Null(s.Obj(1, "rxPopup"));
     Assert.Equal("choose1", s.Obj(1, "choose1"));
     Assert.Equal("1", s.Prefs["item1"]);

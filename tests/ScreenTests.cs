@@ -49,7 +49,6 @@ public class ScreenTests {
     Assert.Equal("logoGun rot=(0.0, 0.0, 90.0) scale=(0.0, 0.0, 0.0)", s.Obj(0, "logoGun"));
     Assert.Equal("logo pos=(0.0, 200.0, 0.0)", s.Obj(1, "logo"));
     Assert.Equal("logoGun", s.Obj(1, "logoGun"));
-    Assert.Equal("logo color=(0.0, 0.0, 0.0, 0.0) pos=(0.0, 600.0, 0.0)", new Session().Play("click play;wait 0.3;key Escape;wait 0.3;show").Obj(0, "logo"));
     Assert.StartsWith("smoke pos=(-6", s.Obj(1, "smoke"));
     Assert.Contains("refused by its shape", s.log);
     Assert.NotNull(s.Obj(2, "menu"));

@@ -15,7 +15,7 @@ namespace UnityEngine.Advertisements {
   }
 
   public static class Advertisement {
-    /// <summary>What each ad reports: watched unless the player skips it (the example's "ad" command).</summary>
+    /// <summary>What each ad reports: watched unless the example's "ad" command sets a skip or a failure.</summary>
     public static ShowResult result = ShowResult.Finished;
 
     public static void Show(string placementId, ShowOptions showOptions) {

@@ -618,9 +618,8 @@ public class BuildMode : MonoBehaviour
     //включаем или выключаем деталь по имени
     public void setupPart(DataBase.partWeapon part, bool isActive = true)
     {
-        string s = part.ToString();
-        GameObject pg = VFindGameObject(weapon.transform, s);
-        if (pg) pg.gameObject.SetActive(isActive);
+        GameObject partObj = VFindGameObject(weapon.transform, part.ToString());
+        if (partObj) partObj.SetActive(isActive);
     }
 
     //находим детали по имени

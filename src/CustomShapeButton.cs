@@ -18,7 +18,7 @@ public class CustomShapeButton:MonoBehaviour, ICanvasRaycastFilter {
 
     var rt = (RectTransform)transform;
     Vector2 localPos;
-    RectTransformUtility.ScreenPointToLocalPointInRectangle(transform as RectTransform, sp, eventCamera, out localPos);
+    RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, sp, eventCamera, out localPos);
     // Moves the origin to the rect's bottom-left corner. Example: pivot 0.5, width 200, local x
     // -100 gives 0.
     var v2 = new Vector2(localPos.x + rt.pivot.x * rt.rect.width, localPos.y + rt.pivot.y * rt.rect.height);

@@ -28,8 +28,7 @@ public class PlayerPrefsSerializer {
 
     MemoryStream memoryStream = new MemoryStream(System.Convert.FromBase64String(savedata));
 
-    object savedObject = bf.Deserialize(memoryStream);
-    return savedObject;
+    return bf.Deserialize(memoryStream);
   }
 
   /// <summary>
@@ -42,7 +41,6 @@ public class PlayerPrefsSerializer {
 
     string savedata = PlayerPrefs.GetString(prefKey);
     MemoryStream memoryStream = new MemoryStream(System.Convert.FromBase64String(savedata));
-    T savedObject = (T)bf.Deserialize(memoryStream);
-    return savedObject;
+    return (T)bf.Deserialize(memoryStream);
   }
 }

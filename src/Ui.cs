@@ -150,7 +150,7 @@ public class UI : MonoBehaviour
             // instead.
             if (game.COIN.Value >= game.openItemList[num])
             {
-                VAdsPopup.Init(2, 0, game.openItemList[num], (int)game.COIN.Value);
+                VAdsPopup.Init(2, 0, game.openItemList[num], game.COIN.Value);
 
                 VAdsPopup.eventOk
                     .Take(1).Subscribe(_ =>
@@ -158,7 +158,7 @@ public class UI : MonoBehaviour
                         // Coins are saved right after the change so a restart keeps the new
                         // balance.
                         Game.instance.COIN.Value -= Game.instance.openItemList[num];
-                        PlayerPrefs.SetInt("coin", (int)Game.instance.COIN.Value);
+                        PlayerPrefs.SetInt("coin", Game.instance.COIN.Value);
 
                         PlayerPrefs.SetInt("item" + Game.instance.ui.chooseItem, 1);
                         Game.instance.openItemList[Game.instance.ui.chooseItem] = 0;
@@ -169,13 +169,13 @@ public class UI : MonoBehaviour
             }
             else
             {
-                VAdsPopup.Init(1, rewardAds, game.openItemList[num], (int)game.COIN.Value);
+                VAdsPopup.Init(1, rewardAds, game.openItemList[num], game.COIN.Value);
 
                 VAdsPopup.eventOk
                     .Take(1).Subscribe(_ =>
                     {
                         Game.instance.COIN.Value += rewardAds;
-                        PlayerPrefs.SetInt("coin", (int)Game.instance.COIN.Value);
+                        PlayerPrefs.SetInt("coin", Game.instance.COIN.Value);
                     }).AddTo(VAdsPopup.disPopup);
             }
         }
@@ -317,7 +317,7 @@ public class UI : MonoBehaviour
             .Take(1).Subscribe(_ =>
             {
                 Game.instance.COIN.Value += rewardAds;
-                PlayerPrefs.SetInt("coin", (int)Game.instance.COIN.Value);
+                PlayerPrefs.SetInt("coin", Game.instance.COIN.Value);
             }).AddTo(VAdsPopup.disPopup);
     }
 

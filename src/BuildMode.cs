@@ -184,7 +184,7 @@ public class BuildMode : MonoBehaviour
         {
             if (Application.systemLanguage == SystemLanguage.Russian)
             {
-                if (Game.instance.COIN.Value >= selectedCast)
+                if (Game.instance.COIN.Value >= selectedCost)
                 {
                     game.rxPopupMoney.message2Text.text = "Купить выбранный элемент?";
                     game.rxPopupMoney.okBtn2.gameObject.SetActive(true);
@@ -193,20 +193,20 @@ public class BuildMode : MonoBehaviour
                 {
                     // The shortfall is the price minus current coins; for a price of 100 with 40
                     // coins the text says 60.
-                    game.rxPopupMoney.message2Text.text = "Для покупки элемента не хватает " + (selectedCast - Game.instance.COIN.Value) + ".\nПосмотреть рекламу и получить " + Game.instance.ui.rewardAds + " монет?";
+                    game.rxPopupMoney.message2Text.text = "Для покупки элемента не хватает " + (selectedCost - Game.instance.COIN.Value) + ".\nПосмотреть рекламу и получить " + Game.instance.ui.rewardAds + " монет?";
                     game.rxPopupMoney.okBtn2.gameObject.SetActive(false);
                 }
             }
             else
             {
-                if (Game.instance.COIN.Value >= selectedCast)
+                if (Game.instance.COIN.Value >= selectedCost)
                 {
                     game.rxPopupMoney.message2Text.text = "Buy the selected item?";
                     game.rxPopupMoney.okBtn2.gameObject.SetActive(true);
                 }
                 else
                 {
-                    game.rxPopupMoney.message2Text.text = "To buy an item, there is not enough " + (selectedCast - Game.instance.COIN.Value) + ".\nView ads and get " + Game.instance.ui.rewardAds + " coins?";
+                    game.rxPopupMoney.message2Text.text = "To buy an item, there is not enough " + (selectedCost - Game.instance.COIN.Value) + ".\nView ads and get " + Game.instance.ui.rewardAds + " coins?";
                     game.rxPopupMoney.okBtn2.gameObject.SetActive(false);
                 }
 
@@ -316,7 +316,7 @@ public class BuildMode : MonoBehaviour
             game.rxPopupMoney.okBtn2.gameObject.SetActive(true);
             game.rxPopupMoney.gameObject.SetActive(true);
 
-            selectedCast = game.ui.costSkins;
+            selectedCost = game.ui.costSkins;
             ShowPopup(0);
            
             game.rxPopupMoney.okBtn2
@@ -339,7 +339,7 @@ public class BuildMode : MonoBehaviour
         {
             game.rxPopupMoney.okBtn2.gameObject.SetActive(false);
             game.ui.clickSnd.Play();
-            selectedCast = game.ui.costSkins;
+            selectedCost = game.ui.costSkins;
             ShowPopup(2);
         }
         // The camo view is refreshed after every branch, so the selection and lock marks always
@@ -347,7 +347,7 @@ public class BuildMode : MonoBehaviour
         ShowCamo();
     }
 
-    private int selectedCast;
+    private int selectedCost;
 
     //покраска
     private void ShowCamo()
@@ -421,7 +421,7 @@ public class BuildMode : MonoBehaviour
         itemList.Clear();
 
         //запоминаем скрол положение
-        var k1 = scrollPart.value;
+        var scrollValue = scrollPart.value;
 
         //запихивание стартовых деталей в лист
         for (int i = 0; i < startSetPartList.Count; i++)
@@ -431,11 +431,11 @@ public class BuildMode : MonoBehaviour
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
             go.name = "Item_" + i;
-            Item its = go.GetComponent<Item>();
-            its.itemBtn.image.sprite = game.db.partDictinary[startSetPartList[i].namePart].sprite;
-            its.text.text = game.db.partDictinary[startSetPartList[i].namePart].name;
+            Item item = go.GetComponent<Item>();
+            item.itemBtn.image.sprite = game.db.partDictinary[startSetPartList[i].namePart].sprite;
+            item.text.text = game.db.partDictinary[startSetPartList[i].namePart].name;
 
-            its.itemBtn
+            item.itemBtn
                 .OnClickAsObservable()
                 .Subscribe(_ => {
 
@@ -447,13 +447,13 @@ public class BuildMode : MonoBehaviour
 
                 game.ui.clickPartSnd.Play();
             })
-            .AddTo(its);
+            .AddTo(item);
 
             // Every stock item gets the name "mod_stock", which selectedItemSprite never
             // highlights.
-            its.name = "mod_stock";
-            its.selectedImage.enabled = false;
-            itemList.Add(its);
+            item.name = "mod_stock";
+            item.selectedImage.enabled = false;
+            itemList.Add(item);
         }
 
         // запихивание выбираемых деталей в лист
@@ -466,55 +466,55 @@ public class BuildMode : MonoBehaviour
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
             go.name = "Item_" + i;
-            Item its = go.GetComponent<Item>();
-            its.itemBtn.image.sprite = game.db.partDictinary[setPartList[i].namePart].sprite;
-            its.text.text = game.db.partDictinary[setPartList[i].namePart].name;
+            Item item = go.GetComponent<Item>();
+            item.itemBtn.image.sprite = game.db.partDictinary[setPartList[i].namePart].sprite;
+            item.text.text = game.db.partDictinary[setPartList[i].namePart].name;
             // The item name equals the part's enum name, which is how equipPart entries and
             // lockPart entries are matched to items.
-            its.name = setPartList[i].namePart.ToString();
-            itemList.Add(its);
+            item.name = setPartList[i].namePart.ToString();
+            itemList.Add(item);
 
             // isLock encodes the unlock rule: positive is a coin price, negative means an ad, zero
             // is free. A part counts as locked only while its name is still in lockPart.
-            var v1 = (setPartList[i].isLock > 0 && dataSave.weaponDataList[weaponNum].lockPart.Any(x => x.Equals(setPartList[i].namePart.ToString())));
-            var v2 = (setPartList[i].isLock < 0 && dataSave.weaponDataList[weaponNum].lockPart.Any(x => x.Equals(setPartList[i].namePart.ToString())));
+            var isCoinLocked = (setPartList[i].isLock > 0 && dataSave.weaponDataList[weaponNum].lockPart.Any(x => x.Equals(setPartList[i].namePart.ToString())));
+            var isAdsLocked = (setPartList[i].isLock < 0 && dataSave.weaponDataList[weaponNum].lockPart.Any(x => x.Equals(setPartList[i].namePart.ToString())));
 
             // Stock items sit first in itemList, so weapon part i lives at offset i +
             // startSetPartList.Count.
-            itemList[i + startSetPartList.Count].lockImage.enabled = v1;
-            itemList[i + startSetPartList.Count].lockAdsImage.enabled = v2;
+            itemList[i + startSetPartList.Count].lockImage.enabled = isCoinLocked;
+            itemList[i + startSetPartList.Count].lockAdsImage.enabled = isAdsLocked;
             
-            itemList[i + startSetPartList.Count].lockImage.transform.GetChild(0).gameObject.SetActive(v1);
+            itemList[i + startSetPartList.Count].lockImage.transform.GetChild(0).gameObject.SetActive(isCoinLocked);
             // The label shows isLock itself, which is the coin price for coin-locked parts.
             itemList[i + startSetPartList.Count].lockImage.transform.GetChild(0).GetComponent<Text>().text = setPartList[i].isLock.ToString();
 
             // The index is copied so each click handler keeps its own part rather than the final
             // loop value.
-            int ii = i;
+            int partIndex = i;
 
-            its.itemBtn
+            item.itemBtn
                 .OnClickAsObservable()
                 .Subscribe(_ => {
 
                 //если кнопка активна
-                if (setPartList[ii].isLock == 0 || !dataSave.weaponDataList[weaponNum].lockPart.Any(x => x.Equals(setPartList[ii].namePart.ToString())))
+                if (setPartList[partIndex].isLock == 0 || !dataSave.weaponDataList[weaponNum].lockPart.Any(x => x.Equals(setPartList[partIndex].namePart.ToString())))
                 {
-                    addDataPart(setPartList[ii].namePart.ToString());
+                    addDataPart(setPartList[partIndex].namePart.ToString());
                     game.fireMode.CheckAny();
                     game.ui.clickPartSnd.Play();
                 }
 
                 //если покупка за монеты
-                else if (setPartList[ii].isLock > 0)
+                else if (setPartList[partIndex].isLock > 0)
                 {
                     //если хватает денег
-                    if (Game.instance.COIN.Value >= setPartList[ii].isLock)
+                    if (Game.instance.COIN.Value >= setPartList[partIndex].isLock)
                     {
                         disposableAds.Clear();
                         game.rxPopupMoney.okBtn2.gameObject.SetActive(true);
                         game.rxPopupMoney.gameObject.SetActive(true);
 
-                        selectedCast = setPartList[ii].isLock;
+                        selectedCost = setPartList[partIndex].isLock;
 
                         ShowPopup(0);
 
@@ -522,10 +522,10 @@ public class BuildMode : MonoBehaviour
                             .OnClickAsObservable()
                             .Subscribe(__ =>
                         {
-                            Game.instance.COIN.Value -= setPartList[ii].isLock;
+                            Game.instance.COIN.Value -= setPartList[partIndex].isLock;
                             game.rxPopupMoney.gameObject.SetActive(false);
 
-                            dataSave.weaponDataList[weaponNum].lockPart.Remove(setPartList[ii].namePart.ToString());
+                            dataSave.weaponDataList[weaponNum].lockPart.Remove(setPartList[partIndex].namePart.ToString());
                             // Rebuilding the list removes the lock mark from the part just bought.
                             partShowBtn();
 
@@ -537,25 +537,25 @@ public class BuildMode : MonoBehaviour
                     {
                         game.rxPopupMoney.okBtn2.gameObject.SetActive(false);
                         game.ui.clickSnd.Play();
-                        selectedCast = setPartList[ii].isLock;
+                        selectedCost = setPartList[partIndex].isLock;
                         ShowPopup(2);
                     }
                 }
 
                 //если за рекламу
-                else if (setPartList[ii].isLock < 0)
+                else if (setPartList[partIndex].isLock < 0)
                 {
                     VAdsPopup.Init(VAdsPopup.typeAds.CARSHOP_PART);
                     VAdsPopup.eventOk.Take(1).Subscribe(__ =>
                     {
-                        dataSave.weaponDataList[weaponNum].lockPart.Remove(setPartList[ii].namePart.ToString());
+                        dataSave.weaponDataList[weaponNum].lockPart.Remove(setPartList[partIndex].namePart.ToString());
                         partShowBtn();
                     }).AddTo(VAdsPopup.disPopup);
                 }
             })
-            .AddTo(its);
+            .AddTo(item);
 
-            its.selectedImage.enabled = false;
+            item.selectedImage.enabled = false;
 
             if (setPartList[i].isLock > 0 && dataSave.weaponDataList[weaponNum].lockPart.Any(x => x.Equals(setPartList[i].namePart.ToString())))
             {
@@ -565,7 +565,7 @@ public class BuildMode : MonoBehaviour
 
         // The scroll position saved before the rebuild is restored, so buying or fitting a part
         // does not jump the list.
-        scrollPart.value = k1;
+        scrollPart.value = scrollValue;
 
         foreach (var item in itemList)
             item
@@ -707,24 +707,24 @@ public class BuildMode : MonoBehaviour
         //создание данных
         for (int i = 0; i < game.weaponList.Count; i++)
         {
-            List<string> openlist = new List<string>();
+            List<string> lockPart = new List<string>();
             foreach (var a in game.weaponList[i].partList)
             {
-                // openlist collects every part with a nonzero isLock, that is, each part that
+                // lockPart collects every part with a nonzero isLock, that is, each part that
                 // starts locked.
                 if (a.isLock != 0)
-                    openlist.Add(a.namePart.ToString());
+                    lockPart.Add(a.namePart.ToString());
             }
 
-            List<int> pl2 = new List<int>();
+            List<int> lockCamo = new List<int>();
             for(int j = 0; j < game.weaponList[i].lockCamoList.Count; j++) {
                 if(game.weaponList[i].lockCamoList[j])
-                    pl2.Add(j);
+                    lockCamo.Add(j);
             }
 
             // A new weapon entry starts with skin 0, no parts fitted, and its locked parts and
             // camo indices.
-            ds.weaponDataList.Add(new DataWeapon(0, new List<string>(), openlist, pl2));
+            ds.weaponDataList.Add(new DataWeapon(0, new List<string>(), lockPart, lockCamo));
         }
         ds.version = 1;
 
@@ -745,21 +745,21 @@ public class BuildMode : MonoBehaviour
             //дополняем данные для новых пушек
             for (int i = ds.weaponDataList.Count; i < game.weaponList.Count; i++)
             {
-                List<string> openlist = new List<string>();
+                List<string> lockPart = new List<string>();
                 foreach (var a in game.weaponList[i].partList)
                 {
                     if (a.isLock != 0)
-                        openlist.Add(a.namePart.ToString());
+                        lockPart.Add(a.namePart.ToString());
                 }
 
-                List<int> pl2 = new List<int>();
+                List<int> lockCamo = new List<int>();
                 for (int j = 0; j < game.weaponList[i].lockCamoList.Count; j++)
                 {
                     if (game.weaponList[i].lockCamoList[j])
-                        pl2.Add(j);
+                        lockCamo.Add(j);
                 }
 
-                ds.weaponDataList.Add(new DataWeapon(0, new List<string>(), openlist, pl2));
+                ds.weaponDataList.Add(new DataWeapon(0, new List<string>(), lockPart, lockCamo));
             }
 
             PlayerPrefsSerializer.Save("data", ds);

@@ -49,38 +49,38 @@ public class Game:MonoBehaviour {
   /// PlayerPrefs "item"+index is 1, or if a mapped choose key is set.
   /// </summary>
   private void loadOpenItem() {
-    List<int> xChooseList = new List<int>();
+    List<int> chooseItemList = new List<int>();
 
     for (int i = 1; i <= 18; i++) {
-      int ii = 0;
+      int chooseValue = 0;
       // Keys "choose1" to "choose18" come from the Android side. Only a parsed value of 1 counts,
       // and only the keys listed below add an item index.
-      if (int.TryParse (preferences.getPreferences ("choose" + i), out ii)) {
-        if (ii == 1) {
+      if (int.TryParse (preferences.getPreferences ("choose" + i), out chooseValue)) {
+        if (chooseValue == 1) {
           if (i==9) {
-            xChooseList.Add (5);
+            chooseItemList.Add (5);
           }
           if (i == 10) {
-            xChooseList.Add (2);
+            chooseItemList.Add (2);
           }
           if (i == 11) {
-            xChooseList.Add (13);
+            chooseItemList.Add (13);
           }
           if (i == 12) {
-            xChooseList.Add (15);
+            chooseItemList.Add (15);
           }
           if (i == 13) {
-            xChooseList.Add (22);
+            chooseItemList.Add (22);
           }
           if (i == 15) {
-            xChooseList.Add (21);
+            chooseItemList.Add (21);
           }
         }
       }
     }
 
     for (int i = 0; i < openItemList.Count; i++) {
-      if (openItemList [i] == 0 || PlayerPrefs.GetInt ("item" + i, 0) == 1 || xChooseList.Any (x => x == i)) {
+      if (openItemList [i] == 0 || PlayerPrefs.GetInt ("item" + i, 0) == 1 || chooseItemList.Any (x => x == i)) {
         openItemList [i] = 0;
       }
     }

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Jobs 8 to 11 and 14: parts, camo, flip, slow motion, modes and saving, turning the gun.</summary>
+/// <summary>Parts, camo, flip, slow motion, modes and saving, turning the gun.</summary>
 public class BuildTests {
   const string ToBuild = "click play;wait 1;click choose0;wait 1;";
   const string Parts = ToBuild + "click parts;";

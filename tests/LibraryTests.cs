@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 17: the library calls.</summary>
+/// <summary>The library calls.</summary>
 public class LibraryTests {
   [Fact]
   public void VLabParsesStringsTimesAndNumbers() {

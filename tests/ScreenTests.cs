@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Jobs 12, 13, 15 and 16: share, switches, the Escape order and the decorations.</summary>
+/// <summary>Share, switches, the Escape order and the decorations.</summary>
 public class ScreenTests {
   const string ToBuild = "click play;wait 1;click choose0;wait 1;";
 

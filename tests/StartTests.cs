@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Jobs 1 to 3: start, menu and choose screen.</summary>
+/// <summary>Start, menu and choose screen.</summary>
 public class StartTests {
   const string ToChoose = "click play;wait 1;";
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-/// <summary>Jobs 4 to 7: picking, unlocking and buying weapons, coins for an ad.</summary>
+/// <summary>Picking, unlocking and buying weapons, coins for an ad.</summary>
 public class WeaponTests {
   const string ToChoose = "click play;wait 1;";
 
